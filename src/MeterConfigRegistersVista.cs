@@ -1,7 +1,6 @@
 using InTheHand.Net;
 using InTheHand.Net.Sockets;
 using BriveVan;
-using BriveVan.Meter;
 using BriveVan.Registers;
 
 namespace BriveVan

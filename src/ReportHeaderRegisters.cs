@@ -2,7 +2,6 @@ using System;
 using InTheHand.Net;
 using InTheHand.Net.Sockets;
 using BriveVan;
-using BriveVan.Meter;
 using BriveVan.Registers;
 
 namespace BriveVan

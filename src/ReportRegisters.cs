@@ -121,27 +121,27 @@ namespace BriveVan
                 , BriveVan.Registers.RegisterType.Int32);
             Registers[(int)RegisterIndex.Hour] = new Registers.Register(baseAddress + 2, 0, BriveVan.Registers.Register.RegisterFormat.None, "Hour", BriveVan.Registers.RegisterType.Int32);
             Registers[(int)RegisterIndex.MeterHourlyDurationFlow] = new Registers.Register(baseAddress + 4, 1, BriveVan.Registers.Register.RegisterFormat.None, "Flow time (Hours)", BriveVan.Registers.RegisterType.Int32);
-            // Labels carrying {0} are exactly the ones given a UnitType; entries without a unit,
+            // Labels carrying () are exactly the ones given a UnitType; entries without a unit,
             // such as DP EXT and SG, have no placeholder.
-            Registers[(int)RegisterIndex.MeterGrossTotal] = new Registers.Register(baseAddress + 6, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Gross Total ({0})"
+            Registers[(int)RegisterIndex.MeterGrossTotal] = new Registers.Register(baseAddress + 6, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Gross Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeFlow);
             
-            Registers[(int)RegisterIndex.MeterNetTotal] = new Registers.Register(baseAddress + 8, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Net Total ({0})"
+            Registers[(int)RegisterIndex.MeterNetTotal] = new Registers.Register(baseAddress + 8, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Net Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeFlow);
             
-            Registers[(int)RegisterIndex.MeterMassTotal] = new Registers.Register(baseAddress + 10, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Mass Total ({0})"
+            Registers[(int)RegisterIndex.MeterMassTotal] = new Registers.Register(baseAddress + 10, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Mass Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeMass);
             
-            Registers[(int)RegisterIndex.MeterEnergyTotal] = new Registers.Register(baseAddress + 12, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Energy Total ({0})"
+            Registers[(int)RegisterIndex.MeterEnergyTotal] = new Registers.Register(baseAddress + 12, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Energy Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeEnergy);
             
-            Registers[(int)RegisterIndex.MeterAverageTemperature ] = new Registers.Register(baseAddress + 14, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Average Temperature ({0})"
+            Registers[(int)RegisterIndex.MeterAverageTemperature ] = new Registers.Register(baseAddress + 14, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Average Temperature ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.Temperature);
             
-            Registers[(int)RegisterIndex.MeterAveragePressure] = new Registers.Register(baseAddress + 16, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Average Pressure ({0})"
+            Registers[(int)RegisterIndex.MeterAveragePressure] = new Registers.Register(baseAddress + 16, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Average Pressure ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.Pressure);
             
-            Registers[(int)RegisterIndex.MeterAverageDp] = new Registers.Register(baseAddress + 18, 4, BriveVan.Registers.Register.RegisterFormat.None, "Meter Average DP ({0})"
+            Registers[(int)RegisterIndex.MeterAverageDp] = new Registers.Register(baseAddress + 18, 4, BriveVan.Registers.Register.RegisterFormat.None, "Meter Average DP ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.DifferentialPressure);
             
             Registers[(int)RegisterIndex.MeterAverageDpExt] = new Registers.Register(baseAddress + 20, 4, BriveVan.Registers.Register.RegisterFormat.None, "Meter Average DP EXT"
@@ -211,28 +211,28 @@ namespace BriveVan
             // time in hours.
             Registers[(int)RegisterIndex.MeterFlowingTime] = new Registers.Register(baseAddress + 10, 1, BriveVan.Registers.Register.RegisterFormat.None, "Meter Flowing Time (min)", BriveVan.Registers.RegisterType.Int32);
             
-            Registers[(int)RegisterIndex.DailyGrossTotal] = new Registers.Register(baseAddress + 12, 1, BriveVan.Registers.Register.RegisterFormat.None, "Daily Gross Total ({0})"
+            Registers[(int)RegisterIndex.DailyGrossTotal] = new Registers.Register(baseAddress + 12, 1, BriveVan.Registers.Register.RegisterFormat.None, "Daily Gross Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeFlow);
 
-            Registers[(int)RegisterIndex.DailyNetTotal] = new Registers.Register(baseAddress + 14, 1, BriveVan.Registers.Register.RegisterFormat.None, "Daily Net Total ({0})"
+            Registers[(int)RegisterIndex.DailyNetTotal] = new Registers.Register(baseAddress + 14, 1, BriveVan.Registers.Register.RegisterFormat.None, "Daily Net Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeFlow);
             
-            Registers[(int)RegisterIndex.DailyMassTotal] = new Registers.Register(baseAddress + 16, 1, BriveVan.Registers.Register.RegisterFormat.None, "Daily Mass Total ({0})"
+            Registers[(int)RegisterIndex.DailyMassTotal] = new Registers.Register(baseAddress + 16, 1, BriveVan.Registers.Register.RegisterFormat.None, "Daily Mass Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeMass);
             
-            Registers[(int)RegisterIndex.DailyEnergyTotal] = new Registers.Register(baseAddress + 18, 1, BriveVan.Registers.Register.RegisterFormat.None, "Daily Energy Total ({0})"
+            Registers[(int)RegisterIndex.DailyEnergyTotal] = new Registers.Register(baseAddress + 18, 1, BriveVan.Registers.Register.RegisterFormat.None, "Daily Energy Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeEnergy);
             
-            Registers[(int)RegisterIndex.CumulativeGrossTotal] = new Registers.Register(baseAddress + 74, 0, BriveVan.Registers.Register.RegisterFormat.None, "Cumulative Gross Total ({0})"
+            Registers[(int)RegisterIndex.CumulativeGrossTotal] = new Registers.Register(baseAddress + 74, 0, BriveVan.Registers.Register.RegisterFormat.None, "Cumulative Gross Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeFlow);
             
-            Registers[(int)RegisterIndex.CumulativeNetTotal] = new Registers.Register(baseAddress + 76, 0, BriveVan.Registers.Register.RegisterFormat.None, "Cumulative Net Total ({0})"
+            Registers[(int)RegisterIndex.CumulativeNetTotal] = new Registers.Register(baseAddress + 76, 0, BriveVan.Registers.Register.RegisterFormat.None, "Cumulative Net Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeFlow);
             
-            Registers[(int)RegisterIndex.CumulativeMassTotal] = new Registers.Register(baseAddress + 78, 0, BriveVan.Registers.Register.RegisterFormat.None, "Cumulative Mass Total ({0})"
+            Registers[(int)RegisterIndex.CumulativeMassTotal] = new Registers.Register(baseAddress + 78, 0, BriveVan.Registers.Register.RegisterFormat.None, "Cumulative Mass Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeMass);
             
-            Registers[(int)RegisterIndex.CumulativeEnergyTotal] = new Registers.Register(baseAddress + 80, 0, BriveVan.Registers.Register.RegisterFormat.None, "Cumulative Energy Total ({0})"
+            Registers[(int)RegisterIndex.CumulativeEnergyTotal] = new Registers.Register(baseAddress + 80, 0, BriveVan.Registers.Register.RegisterFormat.None, "Cumulative Energy Total ()"
                 , BriveVan.Registers.RegisterType.Int32, BriveVan.Registers.UnitType.LargeEnergy);
         }
 

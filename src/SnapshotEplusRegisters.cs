@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using InTheHand.Net;
 using InTheHand.Net.Sockets;
 using BriveVan;
-using BriveVan.Meter;
 using BriveVan.Registers;
 
 namespace BriveVan

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Threading;
 using System.Collections.Generic;
 using RalneNo;
-using Microsoft.WindowsCE.Forms;
 
 namespace BriveVan.Registers {
 	

@@ -1,11 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO.Ports;
-using BriveVan.Exceptions;
 using BriveVan.Registers;
-using BriveVan.Holding;
-using BriveVan.Configuration;
-using BriveVan.Common;
 
 namespace BriveVan.Views
 {

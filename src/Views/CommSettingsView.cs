@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using OpenNETCF.Win32;
 using OpenNETCF.IO.Ports;
 using InTheHand.Net.Bluetooth;
-using InTheHand.Net.Bluetooth.AttributeIds;
 using System.Threading;
 
 
@@ -335,7 +334,7 @@ namespace BriveVan.Views
         /// </summary>
         internal void ShowCurrentSettings()
         {
-            this.cmbPortName.Text = RegisterManager.ModbusDriver.SerialPort.PortName;
+            this.cmbPortName.Text = RegisterManager.ModbusDriver.SerialPort.PortName.TrimEnd(':');
             this.cmbBaudRate.SelectedItem = RegisterManager.ModbusDriver.SerialPort.BaudRate.ToString();
             // The parity items are listed as None, Odd, Even. This order must match the Parity
             // enum values, because the index and the enum are cast directly to each other.
@@ -422,6 +421,7 @@ namespace BriveVan.Views
                 // The driver is closed before the dialog opens, so the dialog can work with the
                 // ports.
                 RegisterManager.ModbusDriver.Close();
+                BluetoothManager.CreateBluetoothObject();
                 // This assumes the control sits exactly three levels below the MainForm. Any other
                 // nesting makes this cast throw.
                 mfrm.Initialize((MainForm)this.Parent.Parent.Parent, true);

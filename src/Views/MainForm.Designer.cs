@@ -29,7 +29,7 @@ namespace BriveVan.Views
             this._tabReports = new System.Windows.Forms.TabPage();
             this._reportView = new BriveVan.Views.ReportView();
             this._tabModbus = new System.Windows.Forms.TabPage();
-            this._modbusDriverView = new BriveVan.Views.ModbusDriverView();
+            this._modbusDriverView = new BriveVan.ModbusDriverView();
             this._tabSettings = new System.Windows.Forms.TabPage();
             this._checkBoxIntegratedKeyboard = new System.Windows.Forms.CheckBox();
             this._btnConnect = new System.Windows.Forms.Button();

@@ -18,6 +18,7 @@ namespace BriveVan.Views
             InitializeUi();
         }
 
+        [STAThread]
         static void Main()
         {
             StreamWriter writer = null;            
@@ -306,6 +307,10 @@ namespace BriveVan.Views
 
                 view = Factory.CreateView(registerViewType);
                 LocateView(registerViewType, view, tabPage);
+                // Windows CE gives a control its window when it is created; the desktop waits until
+                // it is shown, so the window is made here for the driver events the view marshals
+                // with Invoke.
+                GC.KeepAlive(view.Handle);
             }
                         
             if (viewManager == null ||             

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using BriveVan;
 using BriveVan.Registers;
-using BriveVan.Diagnostic;
 using InTheHand.Net;
 using InTheHand.Net.Bluetooth;
 
@@ -24,7 +23,7 @@ namespace BriveVan.Views
 		private System.Windows.Forms.Button _btnConnect;
 		private System.Windows.Forms.Button _btnRefresh;
 		private System.Windows.Forms.MainMenu mainMenu1;
-		private BriveVan.MainForm _form;
+		private BriveVan.Views.MainForm _form;
 		/// <summary>
 		/// Set by Initialize. OnLoad reads it to choose between a new discovery and listing the
 		/// devices BluetoothManager already holds.
