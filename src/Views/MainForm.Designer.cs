@@ -175,7 +175,7 @@ namespace BriveVan.Views
             this._checkBoxIntegratedKeyboard.Location = new System.Drawing.Point(7, 185);
             this._checkBoxIntegratedKeyboard.Size = new System.Drawing.Size(134, 15);
             this._checkBoxIntegratedKeyboard.Text = "Use integrated keyboard";
-            this._checkBoxIntegratedKeyboard.CheckStateChanged += new System.EventHandler(this._checkBoxIntegratedKeyboard_CheckStateChanged);
+            this._checkBoxIntegratedKeyboard.CheckedChanged += new System.EventHandler(this._checkBoxIntegratedKeyboard_CheckStateChanged);
             // 
             // _btnConnect
             // 

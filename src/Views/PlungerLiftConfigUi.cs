@@ -244,7 +244,7 @@ namespace BriveVan.Views
             this._checkBoxControlEnable.Location = new Point(0, -2);
             this._checkBoxControlEnable.Size = new Size(200, 21);
             this._checkBoxControlEnable.Text = "Enable plunger controller   (hh:mm:ss)";
-            this._checkBoxControlEnable.CheckStateChanged += new System.EventHandler(this._checkBoxTimeBased_CheckStateChanged);
+            this._checkBoxControlEnable.CheckedChanged += new System.EventHandler(this._checkBoxTimeBased_CheckStateChanged);
             // 
             // _checkBoxAutoTimeEnable
             // 
@@ -252,7 +252,7 @@ namespace BriveVan.Views
             this._checkBoxAutoTimeEnable.Location = new Point(0, 123);
             this._checkBoxAutoTimeEnable.Size = new Size(183, 15);
             this._checkBoxAutoTimeEnable.Text = "Use auto On/Off Timer   (hh:mm)";
-            this._checkBoxAutoTimeEnable.CheckStateChanged += new System.EventHandler(this._checkBoxEnablePlunger_CheckStateChanged);
+            this._checkBoxAutoTimeEnable.CheckedChanged += new System.EventHandler(this._checkBoxEnablePlunger_CheckStateChanged);
             // 
             // _textBoxAutoOff
             // 
