@@ -92,6 +92,7 @@ namespace BriveVan.Tests
         public static List<string> Answer(Action action, DialogResult answer = DialogResult.OK, Action<Form> onDialog = null)
         {
             var texts = new List<string>();
+            Exception failure = null;
             var handled = new HashSet<Form>();
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += delegate
@@ -107,7 +108,20 @@ namespace BriveVan.Tests
                     }
                     else if (onDialog != null)
                     {
-                        onDialog(form);
+                        // Posted, so the timer is free to answer the message boxes it opens.
+                        Form dialog = form;
+                        dialog.BeginInvoke((MethodInvoker)delegate
+                        {
+                            try
+                            {
+                                onDialog(dialog);
+                            }
+                            catch (Exception ex)
+                            {
+                                failure = failure ?? ex;
+                                dialog.DialogResult = DialogResult.Cancel;
+                            }
+                        });
                     }
                     else
                     {
@@ -125,6 +139,8 @@ namespace BriveVan.Tests
                 timer.Stop();
                 timer.Dispose();
             }
+            if (failure != null)
+                ExceptionDispatchInfo.Capture(failure).Throw();
             return texts;
         }
 
