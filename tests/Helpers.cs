@@ -55,6 +55,11 @@ namespace BriveVan.Tests
             thread.Start();
         }
 
+        public static void Invoke(object owner, string method, params object[] arguments)
+        {
+            owner.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, arguments);
+        }
+
         public static void Click(Control control)
         {
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic)

@@ -257,9 +257,10 @@ namespace BriveVan.Registers
                 else
                     builder.Append(currentRowRegisters.Items[i].GetStringValue() + ",");
             }
-            // Removes the last character appended: the trailing comma, or in packed mode the final
-            // "\n".
-            builder.Remove(builder.Length - 1, 1);
+            // Removes the trailing comma; a packed row keeps the line break that ends its last
+            // sample, since AppendTextReport adds none for it.
+            if (!DataPacked)
+                builder.Remove(builder.Length - 1, 1);
         }
 
         /// <summary>
