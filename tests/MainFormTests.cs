@@ -77,6 +77,8 @@ namespace BriveVan.Tests
                 Assert.IsType<SnapshotViewEplus>(Ui.Field<Control>(form, "_snapshotView"));
                 Assert.IsType<PlungerLiftView>(Ui.Field<Control>(form, "_plungerLiftView"));
                 Assert.IsType<CustomStoreConfig>(Ui.Field<Control>(form, "_customStorageConfigView"));
+                Assert.Equal(new[] { "Main" }, Ui.Field<TabControl>(form, "tabControlMain").TabPages.Cast<TabPage>()
+                    .Where(page => page.Visible).Select(page => page.Text));
 
                 Button connect = Ui.Field<Button>(form, "_btnConnectMain");
                 Assert.Equal("Disconnect", connect.Text);

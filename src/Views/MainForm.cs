@@ -286,7 +286,10 @@ namespace BriveVan.Views
 
         void ShowTab(TabControl tabControl, TabPage tabPage, int indexTab)
         {
-            tabPage.Show();
+            // On the desktop a page made visible shows over the selected one, so only the selected
+            // page is shown here; the others show when selected.
+            if (tabControl.SelectedTab == tabPage)
+                tabPage.Show();
         }
     
         void CreateView(ref Control view, ref RegisterManager viewManager,

@@ -60,8 +60,8 @@ namespace BriveVan.Views
             // _btnGet
             // 
             this._btnGet.Font = new Font("Tahoma", 7F, FontStyle.Bold);
-            this._btnGet.Location = new Point(169, 3);
-            this._btnGet.Size = new Size(66, 19);
+            this._btnGet.Location = new Point(169, 2);
+            this._btnGet.Size = new Size(66, 22);
             this._btnGet.Text = "Get";
             this._btnGet.Click += new EventHandler(this.BtnGetClick);
             // 
