@@ -8,8 +8,6 @@ namespace BriveVan.Registers
     public class LineInfo
     {
         public string Description;
-        public int PointCount;
-        public int FirstPoint;
         public float Max;
         public float Min;
         public Color Color;
@@ -19,8 +17,6 @@ namespace BriveVan.Registers
         public LineInfo(string description, int pointCount, int firstPoint, float max, float min, Color color, bool visible)
         {
             Description = description;
-            PointCount = pointCount;
-            FirstPoint = firstPoint;
             Max = max;
             Min = min;
             Color = color;
