@@ -55,6 +55,32 @@ namespace BriveVan.Tests
             thread.Start();
         }
 
+        /// <summary>
+        /// On the UI thread: puts the view in a shown window, initializes it, runs the body, then
+        /// closes the window, which disposes the view.
+        /// </summary>
+        public static void Host<T>(Func<T> create, Action<T> initialize, Action<T> body) where T : Control
+        {
+            Run(delegate
+            {
+                T view = create();
+                var form = new Form();
+                try
+                {
+                    form.Controls.Add(view);
+                    form.Show();
+                    initialize(view);
+                    Application.DoEvents();
+                    body(view);
+                }
+                finally
+                {
+                    form.Close();
+                    form.Dispose();
+                }
+            });
+        }
+
         public static void Invoke(object owner, string method, params object[] arguments)
         {
             owner.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, arguments);

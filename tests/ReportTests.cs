@@ -20,24 +20,11 @@ namespace BriveVan.Tests
 
         static void WithReports(Action<ReportView, ReportInfo[]> body)
         {
-            Ui.Run(delegate
+            Ui.Host(() => new ReportView(), view =>
             {
-                var form = new Form();
-                var view = new ReportView();
-                try
-                {
-                    form.Controls.Add(view);
-                    view.InitializeReports();
-                    view.ActualizeVisibleControls();
-                    form.Show();
-                    body(view, Ui.Field<ReportInfo[]>(view, "_reports"));
-                }
-                finally
-                {
-                    form.Close();
-                    form.Dispose();
-                }
-            });
+                view.InitializeReports();
+                view.ActualizeVisibleControls();
+            }, view => body(view, Ui.Field<ReportInfo[]>(view, "_reports")));
         }
 
         [Fact]

@@ -21,23 +21,7 @@ namespace BriveVan.Tests
 
         static void WithSettings(System.Action<CommSettingsView> body)
         {
-            Ui.Run(delegate
-            {
-                var form = new Form();
-                var view = new CommSettingsView();
-                try
-                {
-                    form.Controls.Add(view);
-                    form.Show();
-                    view.Initialize();
-                    body(view);
-                }
-                finally
-                {
-                    form.Close();
-                    form.Dispose();
-                }
-            });
+            Ui.Host(() => new CommSettingsView(), view => view.Initialize(), body);
         }
 
         [Fact]

@@ -24,30 +24,15 @@ namespace BriveVan.Tests
 
         static void Host(RegisterViewType type, Action<Control> body)
         {
-            Ui.Run(delegate
+            Ui.Host(() => Factory.CreateView(type), view =>
             {
-                Control view = Factory.CreateView(type);
                 var manager = new RegisterManager();
                 manager.Initialize(Factory.CreateConfigRegisters(type));
-                var form = new Form();
-                try
-                {
-                    form.Controls.Add(view);
-                    form.Show();
-                    if (view is ConfigUiBase)
-                        ((ConfigUiBase)view).Initialize(manager);
-                    else
-                        ((BaseView)view).Initialize(manager);
-                    Application.DoEvents();
-                    body(view);
-                }
-                finally
-                {
-                    form.Close();
-                    form.Dispose();
-                    view.Dispose();
-                }
-            });
+                if (view is ConfigUiBase)
+                    ((ConfigUiBase)view).Initialize(manager);
+                else
+                    ((BaseView)view).Initialize(manager);
+            }, body);
         }
 
         static Control ControlOf(Control view, int address)
