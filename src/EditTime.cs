@@ -144,7 +144,7 @@ namespace BriveVan
 			DialogResult = DialogResult.Cancel;
 			// Hidden seconds keep the loaded value, and GetSpan still adds them.
 			_numericSeconds.Visible = showSeconds;
-			_labelSecond.Visible = _numericSeconds.Visible;
+			_labelSecond.Visible = showSeconds;
 		}
 
 		private void _btnAccept_Click(object sender, System.EventArgs e)

@@ -92,6 +92,10 @@ namespace BriveVan.Tests
                 Assert.Equal(4, list.CheckedItems.Count);
                 list.SetItemChecked(4, true);
                 Assert.True(lines[4].Visible);
+
+                view.PullReport(reports[3], 1, 1);
+                Assert.Equal(new[] { "Cumulative Mass Total (Mlb)", "Cumulative Energy Total (MMBTU)" },
+                    Ui.Field<LineInfo[]>(view, "_lines").Skip(6).Select(line => line.Description));
             });
         }
 

@@ -57,6 +57,7 @@ namespace BriveVan.Tests
                 view.txtDataBits.Text = "x";
                 Assert.Equal(new[] { "Input string was not in a correct format." }, Ui.Answer(() => Ui.Click(Ui.Find<Button>(view, "Apply"))));
                 Assert.True(Ui.Find<Button>(view, "Apply").Enabled);
+                Assert.Equal("8", Microsoft.Win32.Registry.LocalMachine.OpenSubKey("DFC\\Comm\\DataBits").GetValue("Key"));
             });
             Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree("DFC\\Comm", false);
         }

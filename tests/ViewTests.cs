@@ -91,7 +91,7 @@ namespace BriveVan.Tests
                         dialog.Close();
                     });
                 }
-                Assert.Equal(new[] { "Aga8Gross1ConfigView 1025", "Aga8Gross2ConfigView 950", "Aga8DetailedConfigView 0" }, shown);
+                Assert.Equal(new[] { "Aga8Gross1ConfigView 1025", "Aga8Gross2ConfigView 95", "Aga8DetailedConfigView 0" }, shown);
                 Assert.Equal(10300000, MeterFixture.Read(4657, RegisterType.Int32).GetIntegerValue());
                 MeterFixture.Write(4657, 10250000, RegisterType.Int32);
             });

@@ -18,10 +18,8 @@ namespace BriveVan.Registers
             RowRegisters = Factory.CreateConfigRegisters(RegisterViewType.DailyTotal);
             DailyTotalsReportRegisters rowRegs = (DailyTotalsReportRegisters)RowRegisters;
 
-            // The daily mass and energy totals appear twice, so each is plotted as two separate
-            // lines.
             PlottableRegisters = new Register[]{ rowRegs.DailyGrossTotal, rowRegs.DailyNetTotal, rowRegs.DailyMassTotal,rowRegs.DailyEnergyTotal,
-                                 rowRegs.CumulativeGrossTotal,rowRegs.CumulativeNetTotal, rowRegs.DailyMassTotal, rowRegs.DailyEnergyTotal};
+                                 rowRegs.CumulativeGrossTotal,rowRegs.CumulativeNetTotal, rowRegs.CumulativeMassTotal, rowRegs.CumulativeEnergyTotal};
 
             StopConditions = new StopCondition[1];
             StopConditions[0].Register = rowRegs.Date;

@@ -5,13 +5,15 @@ namespace BriveVan.Views
 {
     /// <summary>
     /// Base for screens that show register values. Polling is a one-shot cycle: the timer starts an
-    /// upload, the upload-finished event refreshes the UI and re-arms the timer.
+    /// upload, the upload-finished event refreshes the UI and re-arms the timer
+    /// while the view is active.
     /// </summary>
     public class BaseView : System.Windows.Forms.ContainerControl
     {
         private System.Windows.Forms.Timer _timerRead;
         private RegisterManager _registerManager;
         private bool _alreadyInitialized;
+        private bool _active;
 
         /// <summary>
         /// The StateChanged handler was attached to the static driver only once, in Initialize, so
@@ -131,7 +133,7 @@ namespace BriveVan.Views
         private void RegisterManagerUploadFinishedSync(object sender, EventArgs e)
         {
             ActualizeUi();
-            _timerRead.Enabled = true;
+            _timerRead.Enabled = _active;
         }
 
         protected virtual void ActualizeUi()
@@ -153,6 +155,7 @@ namespace BriveVan.Views
         /// </summary>
         public virtual void Activate(bool value)
         {
+            _active = value;
             _timerRead.Enabled = value && BriveVan.Registers.RegisterManager.ModbusDriver.IsOpen;
         }
     }

@@ -349,14 +349,10 @@ namespace BriveVan.Views
             ActualizeSettingsControls(false);
         }
 
-        /// <summary>
-        /// SaveCommSettings runs even when applying failed. In that case the unparsed UI values are
-        /// still written to the registry.
-        /// </summary>
         private void btnApplyCommSettings_Click(object sender, EventArgs e)
         {
-            ApplyCurrentUiSettings();
-            SaveCommSettings();
+            if (ApplyCurrentUiSettings())
+                SaveCommSettings();
         }
 
         /// <summary>
@@ -364,7 +360,7 @@ namespace BriveVan.Views
         /// failure stops at that field: fields before it stay applied, and Apply and Cancel stay
         /// enabled.
         /// </summary>
-        private void ApplyCurrentUiSettings()
+        private bool ApplyCurrentUiSettings()
         {
 
             try
@@ -407,10 +403,12 @@ namespace BriveVan.Views
                 }
                 RegisterManager.ModbusDriver.UnitId = int.Parse(this.txtUnitId.Text);
                 ActualizeSettingsControls(false);
+                return true;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return false;
             }
         }
 

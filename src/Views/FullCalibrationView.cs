@@ -65,7 +65,7 @@ namespace BriveVan.Views
 			this._labelStep2.Font = new Font("Tahoma", 7F, FontStyle.Regular);
 			this._labelStep2.Location = new Point(22, 59);
 			this._labelStep2.Size = new Size(191, 49);
-			this._labelStep2.Text = "STEP 2 - Now induce the second reference value.\\n Once the live reading is steady type in the reference value and press the Set Button.";
+			this._labelStep2.Text = "STEP 2 - Now induce the second reference value.\n Once the live reading is steady type in the reference value and press the Set Button.";
 			this._labelStep2.TextAlign = ContentAlignment.MiddleCenter;
 			// 
 			// _labelStep1
@@ -143,7 +143,7 @@ namespace BriveVan.Views
 			this.label7.Font = new Font("Tahoma", 7F, FontStyle.Regular);
 			this.label7.Location = new Point(16, 114);
 			this.label7.Size = new Size(95, 15);
-			this.label7.Text = "Calibration point 1";
+			this.label7.Text = "Live reading";
 			this.label7.TextAlign = ContentAlignment.MiddleRight;
 			// 
 			// FullCalibrationView

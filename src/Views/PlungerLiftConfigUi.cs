@@ -175,6 +175,7 @@ namespace BriveVan.Views
             this._checkBoxWellSync.Location = new Point(0, 81);
             this._checkBoxWellSync.Size = new Size(183, 15);
             this._checkBoxWellSync.Text = "Use well synchronization   (hh:mm)";
+            this._checkBoxWellSync.CheckedChanged += new System.EventHandler(this.CheckBoxEditTimeCheckedChanged);
             // 
             // _btnEditMinimumArrivalTime
             // 
@@ -202,6 +203,7 @@ namespace BriveVan.Views
             this._checkBoxEarlyArrival.Location = new Point(0, 159);
             this._checkBoxEarlyArrival.Size = new Size(216, 15);
             this._checkBoxEarlyArrival.Text = "Use early arrival protection   (hh:mm:ss)";
+            this._checkBoxEarlyArrival.CheckedChanged += new System.EventHandler(this.CheckBoxEditTimeCheckedChanged);
             // 
             // _textBoxArrivalsAllowed
             // 
@@ -499,14 +501,22 @@ namespace BriveVan.Views
         }
 
         /// <summary>
-        /// Wired to the auto on/off timer checkbox, yet it only toggles the text boxes; the AutoOn
-        /// and AutoOff edit buttons are not refreshed here, so they follow ActualizeEditTimeButtons
-        /// calls from elsewhere.
+        /// Wired to the auto on/off timer checkbox: refreshes the edit buttons and toggles the
+        /// AutoOn and AutoOff text boxes.
         /// </summary>
         void _checkBoxEnablePlunger_CheckStateChanged(object sender, EventArgs e)
         {
+            this.ActualizeEditTimeButtons();
             this._textBoxAutoOn.Enabled = this._checkBoxAutoTimeEnable.Checked;
             this._textBoxAutoOff.Enabled = this._checkBoxAutoTimeEnable.Checked;
+        }
+
+        /// <summary>
+        /// Wired to the well synchronization and early arrival checkboxes.
+        /// </summary>
+        void CheckBoxEditTimeCheckedChanged(object sender, EventArgs e)
+        {
+            this.ActualizeEditTimeButtons();
         }
 
         void ButtonEditClick(object sender, EventArgs e)
