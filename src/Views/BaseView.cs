@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 using BriveVan.Registers;
 
 namespace BriveVan.Views
@@ -138,6 +139,19 @@ namespace BriveVan.Views
 
         protected virtual void ActualizeUi()
         {
+        }
+
+        /// <summary>
+        /// The view is hosted inside a form; closing only happens when the parent is a Form,
+        /// otherwise nothing is closed.
+        /// </summary>
+        protected void CloseDialog(DialogResult result)
+        {
+            if (Parent is Form)
+            {
+                ((Form)Parent).DialogResult = result;
+                ((Form)Parent).Close();
+            }
         }
 
         /// <summary>

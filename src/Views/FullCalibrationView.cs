@@ -327,18 +327,5 @@ namespace BriveVan.Views
 				_textBoxInputValue2.Focus();
 			}
 		}
-
-		/// <summary>
-		/// The view is hosted inside a form; closing only happens when the parent is a Form,
-		/// otherwise nothing is closed.
-		/// </summary>
-		private void CloseDialog(DialogResult result)
-		{
-			if(Parent is Form)
-			{
-				((Form)Parent).DialogResult = result;
-				((Form)Parent).Close();
-			}
-		}
 	}
 }

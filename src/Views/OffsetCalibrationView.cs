@@ -132,14 +132,5 @@ namespace BriveVan.Views
         {
             CloseDialog(DialogResult.Cancel);
         }
-
-        private void CloseDialog(DialogResult result)
-        {
-            if (Parent is Form)
-            {
-                ((Form)Parent).DialogResult = result;
-                ((Form)Parent).Close();
-            }
-        }
     }
 }
