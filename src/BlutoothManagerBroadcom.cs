@@ -71,10 +71,10 @@ namespace BriveVan
         //Adding Remote Device
         public static void AddRemoteDevice(byte[] DeviceName, byte[] DeviceAddress, byte[] SCN, int nIndex)
         {
-            // The same assignment repeats once per byte of the buffer; the name decodes all 248
-            // bytes, so trailing zero bytes stay in the string.
+            // The same assignment repeats once per byte of the buffer; the zero bytes that pad the
+            // 248-byte name are trimmed.
             foreach (byte c in DeviceName)
-                _devicesInfo[nIndex].DeviceName = System.Text.Encoding.UTF8.GetString(DeviceName, 0, DeviceName.Length);
+                _devicesInfo[nIndex].DeviceName = System.Text.Encoding.UTF8.GetString(DeviceName, 0, DeviceName.Length).TrimEnd('\0');
             _devicesInfo[nIndex].DeviceAddress = DeviceAddress;
             _devicesInfo[nIndex].scn = SCN;
         }
@@ -138,9 +138,11 @@ namespace BriveVan
 
         public static int GetInboundCOMPort()
         {
-            // Throws if the key is missing, because OpenSubKey then returns null.
+            // A missing key reads as a missing value.
             RegistryKey regKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Widcomm\BtConfig\Services\0001");
-            Object value = regKey.GetValue("ComPortNumber");
+            Object value = regKey == null ? null : regKey.GetValue("ComPortNumber");
+            if (regKey != null)
+                regKey.Close();
             if (value != null)
                 return Convert.ToInt32(value);
             return 0;
@@ -149,11 +151,13 @@ namespace BriveVan
         public static int GetOutboundCOMPort()
         {
             RegistryKey regKey = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Widcomm\BtConfig\Applications\0001");
-            Object value = regKey.GetValue("ComPortNumber");
+            Object value = regKey == null ? null : regKey.GetValue("ComPortNumber");
+            if (regKey != null)
+                regKey.Close();
             if (value != null)
                 return Convert.ToInt32(value);
-            // Falls back to nDefaultOutCOMPort, 8, when the value is absent, which gives the port
-            // name "COM8:".
+            // Falls back to nDefaultOutCOMPort, 8, when the key or value is absent, which gives the
+            // port name "COM8:".
             return nDefaultOutCOMPort;
         }
 

@@ -114,7 +114,7 @@ namespace BriveVan
                 case RegisterViewType.MeterConfig:
                     return typeof (Views.MeterConfigView);
                 case RegisterViewType.PlungerLiftConfig:
-                    return typeof (Views.PlungerLiftView);
+                    return typeof (Views.PlungerLiftConfigUi);
                 case RegisterViewType.PlungerLiftView:
                     return typeof (Views.PlungerLiftView);
                 case RegisterViewType.SnapshotView:

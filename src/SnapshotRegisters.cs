@@ -98,10 +98,8 @@ namespace BriveVan
                 new Register(9017, 0, Register.RegisterFormat.None, "Meter cumulative net total", RegisterType.Int32);
             Registers[(int)RegisterIndex.FlowMassCumulativeTotal] =
                 new Register(9019, 0, Register.RegisterFormat.None, "Meter cumulative mass total", RegisterType.Int32);
-            // The description repeats the gross wording, but this slot is the energy total at
-            // 9021.
             Registers[(int)RegisterIndex.FlowEnergyCumulativeTotal] =
-                new Register(9021, 0, Register.RegisterFormat.None, "Meter cumulative gross total", RegisterType.Int32);
+                new Register(9021, 0, Register.RegisterFormat.None, "Meter cumulative energy total", RegisterType.Int32);
         }
 
         //

@@ -62,6 +62,9 @@ namespace BriveVan.Tests
             Assert.True(manager.Download());
             Assert.Equal(1f, manager.Percent);
             Assert.Equal(788, MeterFixture.Read(3023).GetIntegerValue());
+            manager.Initialize(new[] { (Register)registers.ApplicationTag.Clone() });
+            Assert.True(manager.Download());
+            Assert.Equal(788, MeterFixture.Read(3023).GetIntegerValue());
             var meterId = new Register(2631, 0, Register.RegisterFormat.None, "", RegisterType.CharArray, 4);
             Assert.True(RegisterManager.ReadRegister(meterId));
             Assert.Equal("EPLUS-XX", meterId.GetStringValue());

@@ -86,6 +86,10 @@ namespace BriveVan.Tests
                 Assert.False(RegisterManager.ModbusDriver.IsOpen);
                 Assert.Equal("Connect", connect.Text);
                 Assert.Equal("Connect", Ui.Field<Button>(form, "_btnConnect").Text);
+
+                Control configUi = Ui.Field<Control>(form, "_plungerLiftConfigUi");
+                Ui.Answer(() => Assert.True(form.Connect()));
+                Assert.Same(configUi, Ui.Field<Control>(form, "_plungerLiftConfigUi"));
             });
         }
 
@@ -115,6 +119,11 @@ namespace BriveVan.Tests
             {
                 WithMainForm(form =>
                 {
+                    // The Broadcom stack falls back to COM8 where its registry key is absent.
+                    BluetoothManager.nActiveStackProtocol = 1;
+                    Assert.Equal(8, BluetoothManager.GetOutboundCOMPort());
+                    BluetoothManager.nActiveStackProtocol = 0;
+
                     _meter.StopMeter(second);
                     Assert.Equal(new[] { "Succesfully connected to EPLUS-01" },
                         Ui.Answer(() => Ui.Click(Ui.Field<Button>(form, "_btnFindDevice"))));

@@ -80,6 +80,10 @@ namespace BriveVan.Tests
             Assert.Equal(1234, register.GetIntegerValue());
             Assert.Equal(12.34f, register.GetFloatValue());
             Assert.Throws<FormatException>(() => register.SetStringValue("abc"));
+
+            var single = new Register(1, 2, Register.RegisterFormat.None, "", RegisterType.Float);
+            single.SetStringValue("1.5");
+            Assert.Equal(1.5f, single.GetFloatValue());
         }
 
         [Fact]

@@ -50,6 +50,8 @@ namespace BriveVan.Tests
                 Ui.Click(cancel);
                 Assert.Equal("1", view.txtUnitId.Text);
                 Assert.Equal(1, RegisterManager.ModbusDriver.UnitId);
+                Ui.Click(apply);
+                Assert.Equal("COM4:", port.PortName);
             });
             WithSettings(view => Assert.Equal("500", view.txtTimeout.Text));
             WithSettings(view =>

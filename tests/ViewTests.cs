@@ -112,6 +112,9 @@ namespace BriveVan.Tests
 
                 MeterFixture.Write(9095, 261000, RegisterType.Int32);
                 Assert.True(Ui.Pump(() => dp.Text == "26.1"));
+                // Left while an upload is under way: the finished upload does not start the timer.
+                var timer = Ui.Field<Timer>(view, "_timerRead");
+                Assert.True(Ui.Pump(() => !timer.Enabled));
                 ((BaseView)view).Activate(false);
                 MeterFixture.Write(9095, 255000, RegisterType.Int32);
 
@@ -123,7 +126,7 @@ namespace BriveVan.Tests
                 Assert.Equal("1.5", Ui.Field<TextBox>(view, "_textBoxOrificeId").Text);
                 Assert.Equal(1.5f, MeterFixture.Read(7026, RegisterType.Float).GetFloatValue());
                 MeterFixture.Write(7026, 1.25f, RegisterType.Float);
-                Ui.Pump(() => false, 1500);
+                Assert.False(Ui.Pump(() => timer.Enabled, 2500));
             });
         }
 
@@ -236,6 +239,12 @@ namespace BriveVan.Tests
                 Assert.Equal("00:30:00", ControlOf(view, 4339).Text);
                 Assert.Equal("02:00", ControlOf(view, 4347).Text);
                 Assert.True(((CheckBox)ControlOf(view, 2606)).Checked);
+                var autoTimer = Ui.Field<CheckBox>(view, "_checkBoxAutoTimeEnable");
+                for (int i = 0; i < 2; i++)
+                {
+                    autoTimer.Checked = !autoTimer.Checked;
+                    Assert.Equal(autoTimer.Checked, Ui.Field<Button>(view, "_btnEditAutoOn").Enabled);
+                }
 
                 Ui.Answer(() => Ui.Click(Ui.Field<Button>(view, "_btnEditOn")), DialogResult.OK, dialog =>
                 {
@@ -300,6 +309,12 @@ namespace BriveVan.Tests
                     address.Text = "x";
                     Assert.Equal(new[] { "Please enter a valid register address" },
                         Ui.Answer(() => Ui.Click(Ui.Field<Button>(view, "btnReadModbusReg"))));
+
+                    address.Text = "10000";
+                    type.SelectedIndex = 0;
+                    value.Text = "";
+                    Ui.Click(Ui.Field<Button>(view, "btnReadModbusReg"));
+                    Assert.Equal("", value.Text);
                 }
             });
         }

@@ -324,6 +324,14 @@ namespace RalneNo
                             continue;
                         }
 
+                        // A shorter reply with a good CRC is a Modbus exception reply (the
+                        // function code with its high bit set, then the exception code).
+                        if (lengthReceived != expectedResponseLength)
+                        {
+                            ex = new Exception("Modbus exception " + response[2]);
+                            break;
+                        }
+
                         done = true;
                     }
                     catch (Exception exx)

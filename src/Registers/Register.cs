@@ -147,9 +147,7 @@ namespace BriveVan.Registers {
 			// the first zero byte.
 			Array.Reverse(data, 0, data.Length);
 			int pos = Array.IndexOf(data, (byte)0, 0, data.Length);
-			// A zero in the first position gives pos 0, which falls through and decodes the whole
-			// buffer including zeros.
-			if(pos>0) {
+			if(pos>=0) {
 				byte[] tmpArray;
 				tmpArray = new byte[pos];
 				Array.Copy(data, 0, tmpArray, 0, pos);
@@ -284,11 +282,12 @@ namespace BriveVan.Registers {
 
 		/// <summary>
 		/// Scales up by DecimalPlaces before storing, e.g. 12.3 with one decimal place stores 123;
-		/// the cast then truncates any remaining fraction.
+		/// the cast then truncates any remaining fraction. A Float is stored as it is, since
+		/// GetFloatValue does not scale it.
 		/// </summary>
 		internal void SetValue(float value) {
 			//Write!
-			if (DecimalPlaces > 0)
+			if (DecimalPlaces > 0 && Type != RegisterType.Float)
 				value *= (float) Math.Pow(10, DecimalPlaces);
 			switch (Type) {
 				case RegisterType.Int16:
@@ -377,9 +376,7 @@ namespace BriveVan.Registers {
 			}
 		}
 		public object Clone () {
-			// ReadOnly and UnitType are not passed, so the copy gets the defaults; Description is
-			// the getter, so unit text is already filled into the "()".
-			Register r = new Register(Address, DecimalPlaces, Format, Description, Type, DoubleCharCount);
+			Register r = new Register(Address, DecimalPlaces, Format, _description, Type, DoubleCharCount, ReadOnly, UnitType);
 			r._data = (byte[]) _data.Clone();
 			return r;
 		}

@@ -5,6 +5,7 @@ It opens a pseudo-terminal, sets it raw (VMIN=0, VTIME=0) and links the port nam
 (default COM4:) in the current folder to it, then answers Modbus RTU on that line:
 function 3 (read) and 16 (write) for its own unit id (register 2551), with the Modbus CRC.
 A bad CRC or another unit id gets no answer; a write to unit 0 (broadcast) is done without one.
+A request that reaches past register 9999 gets exception reply 2 (illegal data address).
 It keeps a register bank loaded from a data file (meter.txt beside it) and keeps what is written.
 Writing an index to a log's request register puts that record in the log's row registers, a blank
 record after the last one; reads at 801..920 answer custom-data packets. While register 2368 holds 0
@@ -18,7 +19,7 @@ import argparse, atexit, os, pty, select, signal, struct, sys, termios, time, tt
 HERE = os.path.dirname(os.path.abspath(__file__))
 DEVICE_LIST = "bluetooth-devices.txt"
 UNIT_ID, FLOAT_SIZE, FLOAT_ORDER, METER_ID, VARIABLE_NUMBER = 2551, 2368, 2369, 2631, 2663
-CUSTOM_FIRST, CUSTOM_LAST, MAX_WORDS = 801, 920, 127
+CUSTOM_FIRST, CUSTOM_LAST, MAX_WORDS, MAP_END = 801, 920, 127, 10000
 
 
 def crc16(data):
@@ -106,7 +107,9 @@ class Meter:
         if unit != self.bank.get(UNIT_ID) and not (unit == 0 and function == 16):
             return None
         words = count * self.words_per_count(address)
-        if function == 3:
+        if address + words > MAP_END:  # past the register map: exception 2, illegal data address
+            reply = bytes((unit, function | 0x80, 2))
+        elif function == 3:
             data = struct.pack(">%dH" % words, *self.read(address, words))
             reply = bytes((unit, 3, len(data))) + data
         else:

@@ -141,10 +141,10 @@ namespace OpenNETCF.Threading
         /// <remarks>The exitContext parameter is not used on the Compact Framework.</remarks>
         public bool WaitOne(int millisecondsTimeout, bool exitContext)
         {
-            // Only WAIT_TIMEOUT gives false; every other return code from the wait gives true.
+            // Only a signal gives true; a timeout or a failed wait gives false.
             int rc = NativeMethods.WaitForSingleObject(base.Handle, millisecondsTimeout);
 
-            return (rc != NativeMethods.WAIT_TIMEOUT);
+            return (rc == NativeMethods.WAIT_OBJECT_0);
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace OpenNETCF.Threading
             // passes -1 through, which is the infinite wait.
             int rc = NativeMethods.WaitForSingleObject(base.Handle, (int)timeout.TotalMilliseconds);
 
-            return (rc != NativeMethods.WAIT_TIMEOUT);
+            return (rc == NativeMethods.WAIT_OBJECT_0);
         }
 
         /// <summary>
