@@ -9,7 +9,7 @@ namespace RalneNo
     {
         const Int32 _bytesOn16Bits = 2;
         const Int32 _registerSerialRtuDataOffset = 3;
-        const Int32 _testFeddback = 40961;
+        const Int32 _crcPolynomial = 40961;
         const Int32 _readSerialRtuPacketHeaderLenght = 6;
         const Int32 _crcBytes = 2;
         const Int32 _writeRtuResponseLenght = 8;
@@ -413,14 +413,14 @@ namespace RalneNo
             Int32 CRC = 0x0000FFFF;
             for (Int32 pos = 0; pos < blockSize; pos++)
             {
-                CRC = CRC ^ (Int32)data[pos];
+                CRC = CRC ^ data[pos];
                 for (Int32 i = 1; i <= 8; i++)
                 {
                     if ((CRC & 1) != 0)
                     {
                         // 40961 is 0xA001, the bit-reversed Modbus CRC-16 polynomial used when
                         // shifting right. The register starts at 0xFFFF.
-                        CRC = (CRC >> 1) ^ _testFeddback;
+                        CRC = (CRC >> 1) ^ _crcPolynomial;
                     }
                     else
                     {
