@@ -42,7 +42,7 @@ namespace BriveVan.Registers {
 					ModbusRegisterSize modbusRegisterSize = GetModbusRegisterSize(sortedRegeisters[i].Type);
 					// A new block starts for the first register, a change of read kind, or when
 					// the span would exceed 127 words.
-					if (i==0 || modbusRegisterSize != regionInfo.RegisterSize || newWordSize > 127) {
+					if (i==0 || modbusRegisterSize != regionInfo.RegisterSize || newWordSize > ModbusDriver.MaxNumberOf16bitRegisters) {
 						regionInfo = new RegionInfo();
 						regionInfo.StartAddress = sortedRegeisters[i].Address;
 						regionInfo.WordSize = sortedRegeisters[i].WordSize;
