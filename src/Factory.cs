@@ -26,8 +26,7 @@ namespace BriveVan
                 case RegisterViewType.SnapshotView:
                     // Read on every call, so the result follows the currently selected device
                     // model: EPlus gets its own snapshot set, every other model the standard one.
-                    var type = Registers.Global.GetFlowComputerType();
-                    switch (type)
+                    switch (Registers.Global.GetFlowComputerType())
                     {
                         case Registers.FlowComputerType.EPlus:
                             return typeof(SnapshotEplusRegisters);
@@ -72,8 +71,7 @@ namespace BriveVan
                 case RegisterViewType.PlungerLiftView:
                     return new PlungerLiftRegisters();
                 case RegisterViewType.SnapshotView:
-                    var type = Registers.Global.GetFlowComputerType();
-                    switch (type)
+                    switch (Registers.Global.GetFlowComputerType())
                     {
                         case Registers.FlowComputerType.EPlus:
                             return new SnapshotEplusRegisters();
@@ -118,8 +116,7 @@ namespace BriveVan
                 case RegisterViewType.PlungerLiftView:
                     return typeof (Views.PlungerLiftView);
                 case RegisterViewType.SnapshotView:
-                    var type = Registers.Global.GetFlowComputerType();
-                    switch (type)
+                    switch (Registers.Global.GetFlowComputerType())
                     {
                         case Registers.FlowComputerType.EPlus:
                             return typeof(Views.SnapshotViewEplus);
@@ -144,8 +141,7 @@ namespace BriveVan
                 case RegisterViewType.PlungerLiftView:
                     return new Views.PlungerLiftView();
                 case RegisterViewType.SnapshotView:
-                    var type = Registers.Global.GetFlowComputerType();
-                    switch (type)
+                    switch (Registers.Global.GetFlowComputerType())
                     {
                         case Registers.FlowComputerType.EPlus:
                             return new Views.SnapshotViewEplus();
@@ -184,8 +180,7 @@ namespace BriveVan
         /// </summary>
         internal static Registers.Register GetNewUnitIdRegister()
         {
-            var reg = new Registers.Register(2551, Registers.RegisterType.Int16);
-            return reg;
+            return new Registers.Register(2551, Registers.RegisterType.Int16);
         }
     }
 }

@@ -136,7 +136,7 @@ namespace BriveVan.Registers
                     {
                         // An exact float match, so a stop value of 0 catches a blank record whose
                         // Date reads as zero.
-                        if (currentRowRegisters.GetRegister(stopCond.Register.Address).GetFloatValue() == (float)stopCond.Value)
+                        if (currentRowRegisters.GetRegister(stopCond.Register.Address).GetFloatValue() == stopCond.Value)
                         {
                             stop = true;
                             break;
