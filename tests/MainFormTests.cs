@@ -90,6 +90,15 @@ namespace BriveVan.Tests
                 Control configUi = Ui.Field<Control>(form, "_plungerLiftConfigUi");
                 Ui.Answer(() => Assert.True(form.Connect()));
                 Assert.Same(configUi, Ui.Field<Control>(form, "_plungerLiftConfigUi"));
+
+                // The kept plunger config view opens one editor per press of an E button.
+                int editors = 0;
+                Ui.Answer(() => Ui.Click(Ui.Field<Button>(configUi, "_btnEditOn")), DialogResult.OK, dialog =>
+                {
+                    editors++;
+                    dialog.DialogResult = DialogResult.Cancel;
+                });
+                Assert.Equal(1, editors);
             });
         }
 

@@ -456,9 +456,11 @@ namespace BriveVan.Views
             foreach (RegisterControlAsoc asoc in this.RegisterControlAsoc)
             {
                 // Only time rows get the shared click handler, which finds its row again by
-                // matching the sender.
+                // matching the sender. Initialize runs again after every connect, so the handler
+                // is removed before being added to keep exactly one subscription.
                 if (asoc.EditButton != null)
                 {
+                    asoc.EditButton.Click -= new EventHandler(this.ButtonEditClick);
                     asoc.EditButton.Click += new EventHandler(this.ButtonEditClick);
                 }
             }
